@@ -5,7 +5,6 @@ using System.Reflection;
 
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using Melradex.Software.Shared.Localisation;
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 {

@@ -10,7 +10,6 @@ using System.Resources;
 
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using Melradex.Software.Shared.Localisation;
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework;
-using Melradex.Software.Shared.Localisation;
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 {

@@ -9,6 +9,7 @@ using System.IO;
 using SolidWorks.Interop.sldworks;
 using Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework;
 using Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework;
+using CommandManager = Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework.CommandManager;
 
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks

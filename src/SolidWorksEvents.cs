@@ -5,8 +5,8 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
     using System;
     using System.Windows.Forms;
 
-    using SolidWorks.Interop.sldworks;
-    using SolidWorks.Interop.swconst;
+    using global::SolidWorks.Interop.sldworks;
+    using global::SolidWorks.Interop.swconst;
     using System.Runtime.InteropServices;
     using System.Diagnostics;
     using System.Collections.Generic;

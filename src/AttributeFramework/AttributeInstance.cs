@@ -95,9 +95,9 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework {
 			case swParamType_e.swParamTypeInteger:
 				// Integers are stored as doubles; the cast truncates toward zero, so 2.9 reads
 				// back as 2.
-				return new IntegerAttributeParameter(name) { Value = (int)(parameter.GetDoubleValue()) };
+				return new IntegerAttributeParameter(name, 0) { Value = (int)(parameter.GetDoubleValue()) };
 			case swParamType_e.swParamTypeDouble:
-				return new DoubleAttributeParameter(name) { Value = (double)(parameter.GetDoubleValue()) };
+				return new DoubleAttributeParameter(name, 0) { Value = (double)(parameter.GetDoubleValue()) };
 			case swParamType_e.swParamTypeString:
 				return new StringAttributeParameter(name) { Value = (string)(parameter.GetStringValue()) };
 			case swParamType_e.swParamTypeDVector:

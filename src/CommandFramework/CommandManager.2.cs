@@ -322,14 +322,14 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
                       if (canRun)
                       {
                           return (commandDefinition.IsStateOn)
-                                  ? EnableState.CheckedEnabled
-                                  : EnableState.UncheckedEnabled;
+                                  ? EnableState.SelecedEnabled
+                                  : EnableState.Enabled;
                       }
                       else
                       {
                           return (commandDefinition.IsStateOn)
-                                  ? EnableState.CheckedDisabled
-                                  : EnableState.UncheckedDisabled;
+                                  ? EnableState.SelectedDisabled
+                                  : EnableState.Disabled;
                       }
                   }
                   else

@@ -5,7 +5,6 @@ using System.Collections;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using System.Runtime.InteropServices;
-using Melradex.Localization;
 using System.Diagnostics;
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
@@ -313,7 +312,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
         /// <summary>
         /// SolidWorks command group object, only created after the addin is connected to SolidWorks.
         /// </summary>
-        protected SolidWorks.Interop.sldworks.CommandGroup SolidWorksCommandGroup { get; set; }
+        protected global::SolidWorks.Interop.sldworks.CommandGroup SolidWorksCommandGroup { get; set; }
 
         /// <summary>
         /// Does this command group have any commands.        

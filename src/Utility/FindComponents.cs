@@ -135,32 +135,32 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         /// </summary>
         protected override bool IsThisComponentSearched(Component2 component)
         {
-            if (_filter == (ComponentSearchFilter.None))
+            if (_filter == (ComponentSearchFilter.NoFilter))
                 return true;
 
             // Suppression is checked as the component reports it for the active configuration.
-            if ((_filter & (ComponentSearchFilter.ActiveConfiguration)) > 0 && component.IsSuppressed())
+            if ((_filter & (ComponentSearchFilter.NoSuppressed)) > 0 && component.IsSuppressed())
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.Virtual)) > 0 && component.IsVirtual)
+            if ((_filter & (ComponentSearchFilter.NoVirtual)) > 0 && component.IsVirtual)
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.OutOfContext)) > 0 && !component.IsLoaded())
+            if ((_filter & (ComponentSearchFilter.NoUnLoaded)) > 0 && !component.IsLoaded())
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.Envelope)) > 0 && component.IsEnvelope())
+            if ((_filter & (ComponentSearchFilter.NoEnvelope)) > 0 && component.IsEnvelope())
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.Pattern)) > 0 && component.IsPatternInstance())
+            if ((_filter & (ComponentSearchFilter.NoPattern)) > 0 && component.IsPatternInstance())
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.Mirrored)) > 0 && component.IsMirrored())
+            if ((_filter & (ComponentSearchFilter.NoMirror)) > 0 && component.IsMirrored())
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.Hidden)) > 0 && component.Visible == (int)swComponentVisibilityState_e.swComponentHidden)
+            if ((_filter & (ComponentSearchFilter.NoHidden)) > 0 && component.Visible == (int)swComponentVisibilityState_e.swComponentHidden)
                 return false;
 
-            if ((_filter & (ComponentSearchFilter.FutureVersion)) > 0  && Components.IsFutureVersion(component))
+            if ((_filter & (ComponentSearchFilter.NoFutureVersion)) > 0  && Components.IsFutureVersion(component))
                 return false;
 
             return true;

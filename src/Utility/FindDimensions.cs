@@ -206,34 +206,34 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
     public FindAllDimensions(Feature feature, DimensionSearchFilter filter) : base(feature) { _filter = filter; }
 
     /// <summary>
-    /// The filters are applied in order. IncludeDesignTableDimension accepts a dimension before the
+    /// The filters are applied in order. NoInTable accepts a dimension before the
     /// driven and sketch filters are checked, but only after the read-only and reference
     /// exclusions.
     /// </summary>
     protected override bool IsThisDimensionSearched(Dimension dimension)
     {
-      if ((_filter & DimensionSearchFilter.ExcludeReadOnly) > 0)
+      if ((_filter & DimensionSearchFilter.NoReadOnly) > 0)
       {
         // Exclude read only dimension
         if (dimension.ReadOnly)
           return false;
       }
 
-      if ((_filter & DimensionSearchFilter.ExcludeReferences) > 0)
+      if ((_filter & DimensionSearchFilter.NoReferenced) > 0)
       {
         // Exclude reference dimensions ((REFERENCED)
         if (dimension.IsReference())
           return false;
       }
       
-      if ((_filter & DimensionSearchFilter.IncludeDesignTableDimension) > 0)
+      if ((_filter & DimensionSearchFilter.NoInTable) > 0)
       {
         // Include design table driven dimensions
         if (dimension.IsDesignTableDimension())
           return true;
       }
 
-      if ((_filter & DimensionSearchFilter.ExcludeDriven) > 0)
+      if ((_filter & DimensionSearchFilter.NoDriven) > 0)
       {
         switch ((swDimensionDrivenState_e)dimension.DrivenState)
         {
@@ -245,7 +245,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         }
       }
 
-      if ((_filter & DimensionSearchFilter.ExcludeSketchElement) > 0)
+      if ((_filter & DimensionSearchFilter.NoUnnamed) > 0)
       {
         string name = dimension.Name;
         // A name such as "D12" (D followed by digits) is taken as a sketch element dimension and

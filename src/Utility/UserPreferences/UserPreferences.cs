@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Melradex.Localization;
 using Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
