@@ -477,7 +477,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
       // ISolidWorksAddinDefault; e.g. 21 commands fail because the interface stops at 20.
       int numberOfCommands = this.CommandManager.CountCommandDefinitions;
 
-      if (numberOfCommands > 0)
+      if (numberOfCommands > 1)
       {
         string commandCallbackMethodName = this.CommandCallbackMethodName + numberOfCommands.ToString();
         string commandEnableMethodName = this.CommandEnableMethodName + numberOfCommands.ToString();
@@ -690,7 +690,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 
         // The host reference is released last; the outer catch only traces, and the method always
         // returns true.
-        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.SolidWorks);
+        if (System.Runtime.InteropServices.Marshal.IsComObject(this.SolidWorks)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.SolidWorks);
       }
       catch (System.Exception e)
       {

@@ -938,7 +938,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 
             // This releases the runtime wrapper for the host object. Any later member call that
             // goes through _solidWorks would fail, which is why the field is then set to null.
-            Marshal.ReleaseComObject(_solidWorks);
+            if (Marshal.IsComObject(_solidWorks)) Marshal.ReleaseComObject(_solidWorks);
             _solidWorks = null;
         }
 

@@ -157,7 +157,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
         public void Dispose()
         {
             _parameters.Clear();
-            Marshal.ReleaseComObject(SolidWorksAttributeDefinition);
+            if (Marshal.IsComObject(SolidWorksAttributeDefinition)) Marshal.ReleaseComObject(SolidWorksAttributeDefinition);
             SolidWorksAttributeDefinition = null;
         }
     }

@@ -81,7 +81,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
             catch (Exception ex)
             {
                 if (swAttributeDefinition != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(swAttributeDefinition);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(swAttributeDefinition)) System.Runtime.InteropServices.Marshal.ReleaseComObject(swAttributeDefinition);
 
                 Addin.ReportException(ex);
             }

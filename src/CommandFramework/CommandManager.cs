@@ -482,7 +482,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
             // so IsCreated reads false and Create can be called again.
             if (!SolidWorksCommandGroup.Activate())
             {
-                Marshal.ReleaseComObject(SolidWorksCommandGroup);
+                if (Marshal.IsComObject(SolidWorksCommandGroup)) Marshal.ReleaseComObject(SolidWorksCommandGroup);
                 SolidWorksCommandGroup = null;
                 throw new ApplicationException("Failed to activate Command group");
             }
@@ -515,7 +515,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
             if (SolidWorksCommandGroup != null)
             {
                 // The reference is not cleared here, so IsCreated still reads true after Dispose.
-                Marshal.ReleaseComObject(SolidWorksCommandGroup);
+                if (Marshal.IsComObject(SolidWorksCommandGroup)) Marshal.ReleaseComObject(SolidWorksCommandGroup);
             }
             
         }
@@ -724,7 +724,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
             //Activate
             if (!SolidWorksCommandGroup.Activate())
             {
-                Marshal.ReleaseComObject(SolidWorksCommandGroup);
+                if (Marshal.IsComObject(SolidWorksCommandGroup)) Marshal.ReleaseComObject(SolidWorksCommandGroup);
                 SolidWorksCommandGroup = null;
                 throw new ApplicationException("Failed to activate context Command group");
             }
@@ -940,25 +940,26 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
 
                             box = tab.AddCommandTabBox();
                             box.AddCommands(idList.ToArray(), txtList.ToArray());
-                            Marshal.ReleaseComObject(box);
+                            if (Marshal.IsComObject(box)) Marshal.ReleaseComObject(box);
                             // Set to null after release so the finally block does not release the
                             // box a second time.
                             box = null;
                         }
                     }
                 }
+                IsCreated = true;
             }
             catch (Exception e)
             {               
-                // Errors are traced and not rethrown, and IsCreated is never set true. The tab may
+                // Errors are traced and not rethrown, and IsCreated stays false. The tab may
                 // be left partly built with no error surfaced to the caller.
                 Trace.TraceError(e.Message);  
             }
             finally
             {
                 // The tab reference is always released, whether or not an error was raised.
-                if (tab != null) Marshal.ReleaseComObject(tab);
-                if (box != null) Marshal.ReleaseComObject(box);
+                if (tab != null && Marshal.IsComObject(tab)) Marshal.ReleaseComObject(tab);
+                if (box != null && Marshal.IsComObject(box)) Marshal.ReleaseComObject(box);
             }
             
         }

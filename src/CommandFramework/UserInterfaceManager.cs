@@ -592,7 +592,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
 			{
 				// The property keeps its value after release, so IsCreated stays true after
 				// Dispose.
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(SolidWorksCommandManager);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(SolidWorksCommandManager)) System.Runtime.InteropServices.Marshal.ReleaseComObject(SolidWorksCommandManager);
 			}
 		}
 		#endregion

@@ -61,7 +61,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
       else
       {
         // This dimension is not in the search result
-        Marshal.ReleaseComObject(dimension);
+        if (Marshal.IsComObject(dimension)) Marshal.ReleaseComObject(dimension);
       }
 
       return true;
@@ -191,7 +191,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
 
       foreach (Dimension dimension in _dimensions)
       {
-        Marshal.ReleaseComObject(dimension);
+        if (Marshal.IsComObject(dimension)) Marshal.ReleaseComObject(dimension);
       }
       _dimensions.Clear();
     }

@@ -95,6 +95,12 @@ namespace SolidWorks.Interop.sldworks
         bool ClearSelection2(bool all);
         object FirstFeature();
         EquationMgr GetEquationMgr();
+        object GetActiveConfiguration();
+    }
+
+    public interface Configuration
+    {
+        Component2 GetRootComponent3(bool resolve);
     }
 
     /// <summary>The events that the host raises on each open part, assembly and drawing.</summary>
@@ -177,6 +183,7 @@ namespace SolidWorks.Interop.sldworks
     public interface Component2
     {
         object GetModelDoc2();
+        object GetChildren();
         bool IsSuppressed();
         bool IsVirtual { get; }
         bool IsLoaded();
