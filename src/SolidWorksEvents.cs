@@ -528,7 +528,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
                     // Listeners are invoked one by one so the chain can stop as soon as one of
                     // them cancels. With a multicast call, every listener would run even after a
                     // cancel.
-                    FileNewPreNotify[] listeners = (FileNewPreNotify[])FileNewPreNotifyEventHandler.GetInvocationList();
+                    Delegate[] listeners = FileNewPreNotifyEventHandler.GetInvocationList();
                     foreach (FileNewPreNotify listener in listeners)
                     {
                         listener((swDocumentTypes_e)documentType, templateName, ref cancelled);
@@ -619,7 +619,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
                     // This follows the same one-at-a-time, stop-on-first-cancel order as
                     // FileNewPreNotify, so that an earlier listener can veto the open before later
                     // ones see it.
-                    FileOpenPreNotify[] listeners = (FileOpenPreNotify[])FileOpenPreNotifyEventHandler.GetInvocationList();
+                    Delegate[] listeners = FileOpenPreNotifyEventHandler.GetInvocationList();
                     foreach (FileOpenPreNotify listener in listeners)
                     {
                         listener(fileName, ref cancelled);
@@ -893,7 +893,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
                     // Listeners are called one at a time rather than through the multicast
                     // delegate. Each one sees the referenceFileName and cancelled values left by
                     // the previous listener, and the first to cancel stops the rest.
-                    ReferenceNotFoundNotify[] listeners = (ReferenceNotFoundNotify[])ReferenceNotFoundNotifyEventHandler.GetInvocationList();
+                    Delegate[] listeners = ReferenceNotFoundNotifyEventHandler.GetInvocationList();
                     foreach (ReferenceNotFoundNotify listener in listeners)
                     {
                         // One shared variable collects the replacement path. If several listeners

@@ -70,13 +70,14 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
         public void DisconnectingReleasesEverythingTheAddinHolds()
         {
             TestLicense license = new TestLicense();
-            Assert.True(Connect(Toolbar, "Run"));
+            Assert.True(Connect(ui => { Commands[0].Icons = "Icons.a"; Toolbar(ui); }, "Run"));
             Addin.License = license;
             HostDocument part = Open("disconnect.sldprt");
             Commands[0].StayRunning = true;
             Callback(0);
             Assert.Equal((int)swBlockingStates_e.swModifyBlock, part.GetBlockingState());
             string iconStrip = Host.Commands.Groups.Single().SmallIconList;
+            Assert.True(File.Exists(iconStrip));
             int idleCalls = 0;
             SolidWorksEvents.OnIdleNotify listener = () => idleCalls++;
             SolidWorksEvents.OnIdleNotifyEventHandler += listener;
@@ -96,7 +97,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
             Assert.Null(Addin.LicenseManager);
             Assert.False(Addin.Notes.IsRegistered);
             Assert.Null(Addin.BitmapManager);
-            Assert.True(string.IsNullOrEmpty(iconStrip) || !File.Exists(iconStrip));
+            Assert.False(File.Exists(iconStrip));
             Assert.True(Addin.Exited);
             Assert.Equal(0, idleCalls);
         }
