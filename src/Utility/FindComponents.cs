@@ -113,9 +113,32 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
             }
         }
 
+        /// <summary>
+        /// Nothing hands names to order by, so the components come in the tree order of the active
+        /// configuration: each component, then, for all levels, its children, depth first.
+        /// </summary>
         private static void EnumComponentsOrderly(AssemblyDoc assemblyDocument, ComponentSearchLevel level, ProcessComponentHandler processComponent)
         {
-            throw new NotImplementedException("EnumComponentsOrderly");
+            Configuration configuration = (Configuration)((ModelDoc2)assemblyDocument).GetActiveConfiguration();
+            EnumChildrenOrderly(configuration.GetRootComponent3(true), level, processComponent);
+        }
+
+        private static bool EnumChildrenOrderly(Component2 parent, ComponentSearchLevel level, ProcessComponentHandler processComponent)
+        {
+            object[] children = (object[])parent.GetChildren();
+            if (children != null)
+            {
+                foreach (object child in children)
+                {
+                    Component2 component = (Component2)child;
+                    if (!processComponent(component))
+                        return false;
+                    if (level == ComponentSearchLevel.AllLevels && !EnumChildrenOrderly(component, level, processComponent))
+                        return false;
+                }
+            }
+
+            return true;
         }
     }
 

@@ -86,22 +86,22 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         /// <summary>
         ///     Will exclude component from results if it is recognised as a patterned instance and not the pattern master.
         /// </summary>
-        NoPattern = 22,
+        NoPattern = 1 << 4,
 
         /// <summary>
         ///     Will exclude component from results if it is recognised as a mirrored copy of another.
         /// </summary>
-        NoMirror = 50,
+        NoMirror = 1 << 5,
 
         /// <summary>
         ///     Will exclude component from results if it is recognised as a hidden component. No know code to filter this however.
         /// </summary>
-        NoHidden = 100,
+        NoHidden = 1 << 6,
 
         /// <summary>
         ///     Will exclude component from results if it was created with a future verison of the application. Not in use yet.
         /// </summary>
-        NoFutureVersion = 296
+        NoFutureVersion = 1 << 7
     }
 
     /// <summary>
@@ -156,6 +156,6 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         /// <summary>
         ///     Exclude dimensions that have not been given a name. Either found in the feature manager or in unnamed sketches.
         /// </summary>
-        NoUnnamed = 22
+        NoUnnamed = 1 << 4
     }
 }

@@ -24,6 +24,7 @@ namespace SolidWorks.StandIn
             Extension = new HostModelDocExtension(this);
             SelectionManager = new HostSelectionMgr();
             Equations = new HostEquationMgr();
+            AddFeature("Origin", "OriginProfileFeature");
         }
 
         public HostApplication Host { get; private set; }
@@ -134,10 +135,17 @@ namespace SolidWorks.StandIn
         public object GetEditTarget() { return EditTarget; }
         public override object GetActiveConfiguration() { return new HostConfiguration(Root); }
 
+        /// <summary>The top level, or every level one after the other: not in tree order.</summary>
         public object GetComponents(bool topLevelOnly)
         {
-            IEnumerable<HostComponent> components = topLevelOnly ? Root.Children : Root.Children.SelectMany(c => c.WithDescendants());
-            return components.ToArray<object>();
+            List<object> components = new List<object>();
+            for (List<HostComponent> level = Root.Children; level.Count > 0; level = level.SelectMany(c => c.Children).ToList())
+            {
+                components.AddRange(level);
+                if (topLevelOnly)
+                    break;
+            }
+            return components.ToArray();
         }
 
         public event Func<string, int> ActiveDisplayStateChangePostNotify;
@@ -179,8 +187,6 @@ namespace SolidWorks.StandIn
             Children.Add(child);
             return child;
         }
-
-        public IEnumerable<HostComponent> WithDescendants() { return new[] { this }.Concat(Children.SelectMany(c => c.WithDescendants())); }
 
         /// <summary>A suppressed or unloaded component has no document.</summary>
         public object GetModelDoc2() { return Loaded && !Suppressed ? Document : null; }
