@@ -153,7 +153,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         }
 
         /// <summary>
-        /// Each flag set in the filter excludes one kind of component; None keeps everything. A
+        /// Each flag set in the filter excludes one kind of component; NoFilter keeps everything. A
         /// component is kept only if no set flag excludes it.
         /// </summary>
         protected override bool IsThisComponentSearched(Component2 component)
