@@ -25,7 +25,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
         }
 
         [Fact]
-        public void AFullBlockAndARunningCommandThatEndsLiftTheBlock()
+        public void AFullBlockOfARunningCommandRefusesAnotherModifyingCommand()
         {
             Assert.True(Connect("Run", "Other"));
             HostDocument part = Open("block.sldprt");
@@ -80,7 +80,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
         {
             Assert.True(Connect("Run"));
             TestCommandDefinition command = Commands[0];
-            HostDocument part = Open("states.sldprt");
+            Open("states.sldprt");
 
             Assert.Equal((int)EnableState.Enabled, Enable(0));
             command.Checked = true;

@@ -6,28 +6,34 @@ using Xunit;
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
 {
-    public class DocumentFileTests : IDisposable
+    /// <summary>A new folder for each test, removed with its files, read-only ones too.</summary>
+    public abstract class TemporaryFolder : IDisposable
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        protected readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 
-        public DocumentFileTests()
+        protected TemporaryFolder()
         {
             Directory.CreateDirectory(_folder);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
-            foreach (string file in Directory.GetFiles(_folder))
+            foreach (string file in Directory.GetFiles(_folder, "*", SearchOption.AllDirectories))
                 File.SetAttributes(file, FileAttributes.Normal);
             Directory.Delete(_folder, true);
         }
 
-        private string NewFile(string name, string text)
+        /// <summary>A file in the folder holding the text, or its own name.</summary>
+        protected string NewFile(string name, string text = null)
         {
             string path = Path.Combine(_folder, name);
-            File.WriteAllText(path, text);
+            File.WriteAllText(path, text ?? name);
             return path;
         }
+    }
+
+    public class DocumentFileTests : TemporaryFolder
+    {
 
         [Fact]
         public void TheDocumentTypeComesFromTheExtensionInAnyCase()

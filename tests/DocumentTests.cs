@@ -9,26 +9,9 @@ using Xunit;
 
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
 {
-    public class DocumentTests : IDisposable
+    public class DocumentTests : TemporaryFolder
     {
         private readonly HostApplication _host = new HostApplication("24.0.0", 1);
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-
-        public DocumentTests() { Directory.CreateDirectory(_folder); }
-
-        public void Dispose()
-        {
-            foreach (string file in Directory.GetFiles(_folder, "*", SearchOption.AllDirectories))
-                File.SetAttributes(file, FileAttributes.Normal);
-            Directory.Delete(_folder, true);
-        }
-
-        private string NewFile(string name)
-        {
-            string path = Path.Combine(_folder, name);
-            File.WriteAllText(path, name);
-            return path;
-        }
 
         [Fact]
         public void DocumentsAreOpenedFoundSavedActivatedAndClosed()

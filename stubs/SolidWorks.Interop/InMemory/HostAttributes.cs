@@ -51,7 +51,7 @@ namespace SolidWorks.StandIn
             HostDocument document = (HostDocument)ownerDocument;
             HostFeature feature = document.AddFeature(name, _host.FeatureTypeNames[(int)swFeatureNameID_e.swFmAttribute]);
             feature.Hidden = options == 1;
-            HostAttribute attribute = new HostAttribute(this, feature, _parameters.Select(p => new HostParameter(p.Item2, p.Item3)).ToList(), _parameters.Select(p => p.Item1).ToList());
+            HostAttribute attribute = new HostAttribute(this, feature, _parameters.ToDictionary(p => p.Item1, p => new HostParameter(p.Item2, p.Item3)));
             feature.Specific = attribute;
             return attribute;
         }
@@ -61,14 +61,13 @@ namespace SolidWorks.StandIn
     {
         private readonly HostAttributeDef _definition;
         private readonly HostFeature _feature;
-        private readonly Dictionary<string, HostParameter> _parameters = new Dictionary<string, HostParameter>();
+        private readonly Dictionary<string, HostParameter> _parameters;
 
-        internal HostAttribute(HostAttributeDef definition, HostFeature feature, List<HostParameter> parameters, List<string> names)
+        internal HostAttribute(HostAttributeDef definition, HostFeature feature, Dictionary<string, HostParameter> parameters)
         {
             _definition = definition;
             _feature = feature;
-            for (int i = 0; i < names.Count; i++)
-                _parameters.Add(names[i], parameters[i]);
+            _parameters = parameters;
         }
 
         public object GetDefinition() { return _definition; }
