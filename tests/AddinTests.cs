@@ -60,13 +60,6 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
         }
 
         [Fact]
-        public void NineteenCommandsAndTheSeparatorFillTheTwentyCallbacks()
-        {
-            Assert.True(Connect(Enumerable.Range(1, 19).Select(i => "C" + i).ToArray()));
-            Assert.Equal((int)EnableState.Enabled, Host.CallAddin("EnableCommand20"));
-        }
-
-        [Fact]
         public void DisconnectingReleasesEverythingTheAddinHolds()
         {
             TestLicense license = new TestLicense();

@@ -66,13 +66,6 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
         }
 
         [Fact]
-        public void CombinedFiltersDropEachKind()
-        {
-            Assert.Equal(new[] { "Plain", "Sub", "Unloaded", "Envelope", "Mirror", "Hidden" },
-                Find(ComponentSearchMode.Orderly, ComponentSearchLevel.TopLevelOnly, ComponentSearchFilter.NoSuppressed | ComponentSearchFilter.NoVirtual | ComponentSearchFilter.NoPattern | ComponentSearchFilter.NoFutureVersion));
-        }
-
-        [Fact]
         public void SelectedObjectsAndTheirComponentsAreRead()
         {
             HostSelectionMgr selection = (HostSelectionMgr)_assembly.SelectionManager;

@@ -42,7 +42,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
             Assert.Equal("\"Width\" = 25", _part.Equations.get_Equation(0));
             Assert.Equal(40, equations.Equations[2].Value);
             equations.SolveAllEquations();
-            Assert.Equal(50, new EquationManager(_part, 0.001).Equations[2].Value);
+            Assert.Equal(50, equations.Equations[2].Value);
 
             equations.SetGlobalVariableValues(new Dictionary<string, double> { { "\"Width\"", 30 }, { "\"Height\"", 10.0001 }, { "\"Other\"", 1 } }, true);
             Assert.Equal(new[] { 30.0, 10.0 }, equations.GlobalVariables.Select(v => v.Value));
@@ -65,7 +65,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
             integer.Value = 9;
             text.Value = "path";
             number.Value = 0.5;
-            HostTextFormat font = new HostTextFormat { Font = "Arial" };
+            HostTextFormat font = new HostTextFormat();
             format.Value = font;
             Assert.Equal(new object[] { true, 9, "path", 0.5, font }, new object[] { toggle.Value, integer.Value, text.Value, number.Value, format.Value });
             Assert.Equal("path", _host.GetUserPreferenceStringValue(3));

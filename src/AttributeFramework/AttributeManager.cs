@@ -80,8 +80,8 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
             }
             catch (Exception ex)
             {
-                if (swAttributeDefinition != null)
-                    if (System.Runtime.InteropServices.Marshal.IsComObject(swAttributeDefinition)) System.Runtime.InteropServices.Marshal.ReleaseComObject(swAttributeDefinition);
+                if (swAttributeDefinition != null && System.Runtime.InteropServices.Marshal.IsComObject(swAttributeDefinition))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(swAttributeDefinition);
 
                 Addin.ReportException(ex);
             }

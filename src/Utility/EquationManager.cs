@@ -277,6 +277,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         public void SolveAllEquations()
         {
             EquationMgr.EvaluateAll();
+            _equations = null;
         }
 
         /// <summary>

@@ -25,11 +25,11 @@ namespace SolidWorks.Interop.swconst
     [Flags]
     public enum swDocTemplateTypes_e
     {
-        swDocTemplateTypeNONE = 0,
-        swDocTemplateTypePART = 1,
-        swDocTemplateTypeASSEMBLY = 2,
-        swDocTemplateTypeDRAWING = 4,
-        swDocTemplateTypeInContextPart = 8
+        swDocTemplateTypeNONE = 1,
+        swDocTemplateTypePART = 2,
+        swDocTemplateTypeASSEMBLY = 4,
+        swDocTemplateTypeDRAWING = 8,
+        swDocTemplateTypeInContextPart = 16
     }
 
     public enum swDocumentTypes_e { swDocNONE = 0, swDocPART = 1, swDocASSEMBLY = 2, swDocDRAWING = 3 }

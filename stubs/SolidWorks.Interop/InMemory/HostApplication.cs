@@ -62,7 +62,7 @@ namespace SolidWorks.StandIn
 
         public int AddMenuItem4(int documentType, int cookie, string menuItem, int position, string menuCallback, string menuEnableMethod, string hint, string bitmapFileName)
         {
-            MenuItems.Add(new HostMenuItem { DocumentType = documentType, Path = menuItem, Position = position, Callback = menuCallback, Enable = menuEnableMethod, Hint = hint, Bitmap = bitmapFileName });
+            MenuItems.Add(new HostMenuItem { Path = menuItem, Position = position, Callback = menuCallback, Enable = menuEnableMethod, Bitmap = bitmapFileName });
             return MenuItems.Count;
         }
 
@@ -192,16 +192,16 @@ namespace SolidWorks.StandIn
         public void SetMultipleFilenamesPrompt(object fileNames) { MultipleFilenamesPrompt = (string[])fileNames; }
         public void SetMissingReferencePathName(string fileName) { MissingReferencePathName = fileName; }
 
-        public bool GetUserPreferenceToggle(int preference) { return Preferences.Get<bool>(preference); }
-        public void SetUserPreferenceToggle(int preference, bool value) { Preferences.Set(preference, value); }
-        public int GetUserPreferenceIntegerValue(int preference) { return Preferences.Get<int>(preference); }
-        public bool SetUserPreferenceIntegerValue(int preference, int value) { return Preferences.Set(preference, value); }
-        public double GetUserPreferenceDoubleValue(int preference) { return Preferences.Get<double>(preference); }
-        public bool SetUserPreferenceDoubleValue(int preference, double value) { return Preferences.Set(preference, value); }
-        public string GetUserPreferenceStringValue(int preference) { return Preferences.Get<string>(preference); }
-        public bool SetUserPreferenceStringValue(int preference, string value) { return Preferences.Set(preference, value); }
-        public string GetUserPreferenceStringListValue(int preference) { return Preferences.Get<string>(preference); }
-        public void SetUserPreferenceStringListValue(int preference, string value) { Preferences.Set(preference, value); }
+        public bool GetUserPreferenceToggle(int preference) { return Preferences.Get<bool>("Toggle", preference); }
+        public void SetUserPreferenceToggle(int preference, bool value) { Preferences.Set("Toggle", preference, value); }
+        public int GetUserPreferenceIntegerValue(int preference) { return Preferences.Get<int>("Integer", preference); }
+        public bool SetUserPreferenceIntegerValue(int preference, int value) { return Preferences.Set("Integer", preference, value); }
+        public double GetUserPreferenceDoubleValue(int preference) { return Preferences.Get<double>("Double", preference); }
+        public bool SetUserPreferenceDoubleValue(int preference, double value) { return Preferences.Set("Double", preference, value); }
+        public string GetUserPreferenceStringValue(int preference) { return Preferences.Get<string>("String", preference); }
+        public bool SetUserPreferenceStringValue(int preference, string value) { return Preferences.Set("String", preference, value); }
+        public string GetUserPreferenceStringListValue(int preference) { return Preferences.Get<string>("StringList", preference); }
+        public void SetUserPreferenceStringListValue(int preference, string value) { Preferences.Set("StringList", preference, value); }
 
         /// <summary>The host goes idle.</summary>
         public void Idle() { OnIdleNotify?.Invoke(); }
@@ -267,12 +267,10 @@ namespace SolidWorks.StandIn
 
     public class HostMenuItem
     {
-        public int DocumentType { get; set; }
         public string Path { get; set; }
         public int Position { get; set; }
         public string Callback { get; set; }
         public string Enable { get; set; }
-        public string Hint { get; set; }
         public string Bitmap { get; set; }
     }
 
@@ -304,17 +302,18 @@ namespace SolidWorks.StandIn
     /// <summary>User preferences kept by their number; an unset one reads as the type's default.</summary>
     public class HostPreferences
     {
-        private readonly Dictionary<int, object> _values = new Dictionary<int, object>();
+        /// <summary>Each kind (toggle, integer, double, string, string list, text format) numbers its own preferences.</summary>
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
-        public T Get<T>(int preference)
+        public T Get<T>(string kind, int preference)
         {
             object value;
-            return _values.TryGetValue(preference, out value) ? (T)value : default(T);
+            return _values.TryGetValue(kind + preference, out value) ? (T)value : default(T);
         }
 
-        public bool Set(int preference, object value)
+        public bool Set(string kind, int preference, object value)
         {
-            _values[preference] = value;
+            _values[kind + preference] = value;
             return true;
         }
     }

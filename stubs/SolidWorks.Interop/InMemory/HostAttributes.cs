@@ -20,10 +20,8 @@ namespace SolidWorks.StandIn
         public HostAttributeDef(HostApplication host, string name)
         {
             _host = host;
-            Name = name;
         }
 
-        public string Name { get; private set; }
         public bool IsRegistered { get; private set; }
 
         /// <summary>Refused after registration and for a name already added.</summary>

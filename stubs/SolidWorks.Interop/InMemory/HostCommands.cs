@@ -49,13 +49,10 @@ namespace SolidWorks.StandIn
     {
         public bool IsSpacer;
         public string Name;
-        public string Hint;
-        public string ToolTip;
         public int ImageIndex;
         public string Callback;
         public string Enable;
         public int UserId;
-        public int Options;
         public int CommandId;
     }
 
@@ -94,13 +91,13 @@ namespace SolidWorks.StandIn
 
         public int AddCommandItem2(string name, int position, string hint, string toolTip, int imageListIndex, string callbackFunction, string enableMethod, int userId, int menuToolbarOption)
         {
-            Items.Add(new HostCommandItem { Name = name, Hint = hint, ToolTip = toolTip, ImageIndex = imageListIndex, Callback = callbackFunction, Enable = enableMethod, UserId = userId, Options = menuToolbarOption, CommandId = _manager.NextCommandId() });
+            Items.Add(new HostCommandItem { Name = name, ImageIndex = imageListIndex, Callback = callbackFunction, Enable = enableMethod, UserId = userId, CommandId = _manager.NextCommandId() });
             return Items.Count - 1;
         }
 
         public bool AddSpacer2(int position, int menuToolbarOption)
         {
-            Items.Add(new HostCommandItem { IsSpacer = true, Options = menuToolbarOption, CommandId = -1 });
+            Items.Add(new HostCommandItem { IsSpacer = true, CommandId = -1 });
             return true;
         }
 

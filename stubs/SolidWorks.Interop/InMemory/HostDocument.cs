@@ -299,21 +299,20 @@ namespace SolidWorks.StandIn
         public HostPreferences Preferences { get; } = new HostPreferences();
         public bool NeedsRebuild { get { return _document.NeedsRebuild; } }
         public bool IsFutureVersion() { return _document.FutureVersion; }
-        public bool GetUserPreferenceToggle(int preference, int option) { return Preferences.Get<bool>(preference); }
-        public bool SetUserPreferenceToggle(int preference, int option, bool value) { return Preferences.Set(preference, value); }
-        public int GetUserPreferenceInteger(int preference, int option) { return Preferences.Get<int>(preference); }
-        public bool SetUserPreferenceInteger(int preference, int option, int value) { return Preferences.Set(preference, value); }
-        public double GetUserPreferenceDouble(int preference, int option) { return Preferences.Get<double>(preference); }
-        public bool SetUserPreferenceDouble(int preference, int option, double value) { return Preferences.Set(preference, value); }
-        public string GetUserPreferenceString(int preference, int option) { return Preferences.Get<string>(preference); }
-        public bool SetUserPreferenceString(int preference, int option, string value) { return Preferences.Set(preference, value); }
-        public TextFormat GetUserPreferenceTextFormat(int preference, int option) { return Preferences.Get<TextFormat>(preference); }
-        public bool SetUserPreferenceTextFormat(int preference, int option, TextFormat value) { return Preferences.Set(preference, value); }
+        public bool GetUserPreferenceToggle(int preference, int option) { return Preferences.Get<bool>("Toggle", preference); }
+        public bool SetUserPreferenceToggle(int preference, int option, bool value) { return Preferences.Set("Toggle", preference, value); }
+        public int GetUserPreferenceInteger(int preference, int option) { return Preferences.Get<int>("Integer", preference); }
+        public bool SetUserPreferenceInteger(int preference, int option, int value) { return Preferences.Set("Integer", preference, value); }
+        public double GetUserPreferenceDouble(int preference, int option) { return Preferences.Get<double>("Double", preference); }
+        public bool SetUserPreferenceDouble(int preference, int option, double value) { return Preferences.Set("Double", preference, value); }
+        public string GetUserPreferenceString(int preference, int option) { return Preferences.Get<string>("String", preference); }
+        public bool SetUserPreferenceString(int preference, int option, string value) { return Preferences.Set("String", preference, value); }
+        public TextFormat GetUserPreferenceTextFormat(int preference, int option) { return Preferences.Get<TextFormat>("TextFormat", preference); }
+        public bool SetUserPreferenceTextFormat(int preference, int option, TextFormat value) { return Preferences.Set("TextFormat", preference, value); }
     }
 
     public class HostTextFormat : TextFormat
     {
-        public string Font { get; set; }
     }
 
     public class HostUserUnit : UserUnit
