@@ -36,7 +36,6 @@ namespace SolidWorks.StandIn
         public string[] MultipleFilenamesPrompt { get; private set; }
         public string MissingReferencePathName { get; private set; }
         public Dictionary<string, List<string>> References { get; } = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
-        public Dictionary<string, object> Previews { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         public HostPreferences Preferences { get; } = new HostPreferences();
 
         public object ActiveDoc { get { return Active; } }
@@ -66,7 +65,7 @@ namespace SolidWorks.StandIn
             return MenuItems.Count;
         }
 
-        public object DefineAttribute(string name) { return new HostAttributeDef(this, name); }
+        public object DefineAttribute(string name) { return new HostAttributeDef(this); }
 
         public object GetDocuments() { return _documents.Count == 0 ? null : _documents.ToArray<object>(); }
 
@@ -182,11 +181,8 @@ namespace SolidWorks.StandIn
             return true;
         }
 
-        public object GetPreviewBitmap(string fileName, string configuration)
-        {
-            object preview;
-            return Previews.TryGetValue(fileName, out preview) ? preview : null;
-        }
+        /// <summary>The stand-in draws no previews.</summary>
+        public object GetPreviewBitmap(string fileName, string configuration) { return null; }
 
         public void SetPromptFilename(string fileName) { PromptFilename = fileName; }
         public void SetMultipleFilenamesPrompt(object fileNames) { MultipleFilenamesPrompt = (string[])fileNames; }
@@ -299,10 +295,12 @@ namespace SolidWorks.StandIn
         }
     }
 
-    /// <summary>User preferences kept by their number; an unset one reads as the type's default.</summary>
+    /// <summary>
+    /// User preferences kept by their kind (toggle, integer, double, string, string list, text
+    /// format) and number, as each kind numbers its own; an unset one reads as the type's default.
+    /// </summary>
     public class HostPreferences
     {
-        /// <summary>Each kind (toggle, integer, double, string, string list, text format) numbers its own preferences.</summary>
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
         public T Get<T>(string kind, int preference)

@@ -17,7 +17,7 @@ namespace SolidWorks.StandIn
         private readonly HostApplication _host;
         private readonly List<Tuple<string, int, double>> _parameters = new List<Tuple<string, int, double>>();
 
-        public HostAttributeDef(HostApplication host, string name)
+        public HostAttributeDef(HostApplication host)
         {
             _host = host;
         }
