@@ -116,9 +116,10 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 			string bitmapbarFileName = "";
 			int maxHeight = 0;
 			int totalWidths = 0;
-			// The source bitmaps stay open until the strip is drawn and are disposed in the
-			// finally block, even on failure.
+			// The source bitmaps and the streams they are read from stay open until the strip is
+			// drawn and are disposed in the finally block, even on failure.
 			List<Bitmap> bitmaps = new List<Bitmap>();
+			List<Stream> streams = new List<Stream>();
 			try
 			{
 				//Get overall dimensions of the bitmaps
@@ -132,7 +133,8 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 					List<string> assemblyResourceNames = new List<string>(useableAssembly.GetManifestResourceNames());
 					if(!assemblyResourceNames.Contains(pair.Key))
 						throw new ApplicationException(string.Format("Resource '{0}' not defined in assembly", pair.Key));
-					using(Stream stream = useableAssembly.GetManifestResourceStream(pair.Key))
+					Stream stream = useableAssembly.GetManifestResourceStream(pair.Key);
+					streams.Add(stream);
 					{
 						try
 						{
@@ -154,7 +156,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 				//Now write out the bitmaps to the Bitmap file
 				using(Bitmap compiledBitmap = new Bitmap(totalWidths, maxHeight, PixelFormat.Format24bppRgb))
 				{
-					Graphics graphic = Graphics.FromImage(compiledBitmap);
+					using(Graphics graphic = Graphics.FromImage(compiledBitmap))
 					{
 						graphic.FillRectangle(Brushes.Black, 0, 0, totalWidths, maxHeight);
 						int currentWidth = 0;
@@ -180,6 +182,10 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 					bitmap.Dispose();
 				}
 				bitmaps.Clear();
+				foreach(Stream stream in streams)
+				{
+					stream.Dispose();
+				}
 			}
 			return bitmapbarFileName;
 		}

@@ -767,6 +767,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 
       rk.SetValue("Description", addInType.Description);
       rk.SetValue("Title", addInType.GetTitle());
+      rk.Close();
 
 
       keyname = @"Software\SolidWorks\AddInsStartup\{" + guidAddIn + "}";
@@ -774,6 +775,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
       rk = rkUser.CreateSubKey(keyname);
       rk.SetValue(null, Convert.ToInt32(addInType.LoadAtStartup));
       rk.SetValue("Title", addInType.Title);
+      rk.Close();
     }
 
     public static void UnregisterForSolidWorks(Type typeAddIn, string guidAddIn)
@@ -802,8 +804,8 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
       RegistryKey rkUser = Registry.CurrentUser;
 
 
-      // Removal errors, such as keys that were never created, are swallowed, so unregistering
-      // twice is harmless.
+      // Keys that were never created are skipped and other removal errors are swallowed, so
+      // unregistering twice is harmless.
       try
       {
         string keyname = @"SOFTWARE\SolidWorks\AddIns\{" + guidAddIn + "}";
@@ -814,11 +816,11 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
         }
 
         // Must build the same key name as registration, or the machine key is left behind.
-        rkMachine.DeleteSubKey(keyname);
+        rkMachine.DeleteSubKey(keyname, false);
 
 
         keyname = @"Software\SolidWorks\AddInsStartup\{" + guidAddIn + "}";
-        rkUser.DeleteSubKey(keyname);
+        rkUser.DeleteSubKey(keyname, false);
       }
       catch (System.Exception)
       {

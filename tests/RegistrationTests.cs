@@ -58,6 +58,12 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
 
             SolidWorksAddin.UnregisterForSolidWorks(typeof(PlainAddin), guid);
             Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\SolidWorks\AddIns\{" + guid + "}"));
+
+            // With the machine key already gone, the startup key is still removed.
+            SolidWorksAddin.RegisterForSolidWorks(typeof(PlainAddin), guid);
+            Registry.LocalMachine.DeleteSubKey(@"SOFTWARE\SolidWorks\AddIns\{" + guid + "}");
+            SolidWorksAddin.UnregisterForSolidWorks(typeof(PlainAddin), guid);
+            Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\SolidWorks\AddInsStartup\{" + guid + "}"));
         }
 
         [Fact]

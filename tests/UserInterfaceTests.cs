@@ -90,5 +90,21 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Tests
             Assert.Equal((int)EnableState.Enabled, Host.Click(item.Callback, item.Enable));
             Assert.Equal(2, Commands[0].Log.Count);
         }
+
+        [Fact]
+        public void AReconnectedAddinFindsItsRenamedTab()
+        {
+            Action<UserInterfaceManager> tabbed = ui =>
+            {
+                UserInterfaceToolbar toolbar = ui.AddToolbar("Test tools", "Test toolbar", "Test");
+                toolbar.AddCommand(Commands.Last());
+                ui.AddTab("TestTab", "Shown", swDocumentTypes_e.swDocPART).AddTabBox().AddToolbarItem(toolbar, swCommandTabButtonTextDisplay_e.swCommandTabButton_NoText);
+            };
+            Assert.True(Connect(tabbed, "Run"));
+            Assert.True(Addin.DisconnectFromSW());
+            Assert.True(Connect(tabbed, "Run"));
+
+            Assert.Equal("Shown", Host.Commands.Tabs.Single().Name);
+        }
     }
 }

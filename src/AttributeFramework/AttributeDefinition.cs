@@ -157,7 +157,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
         public void Dispose()
         {
             _parameters.Clear();
-            if (Marshal.IsComObject(SolidWorksAttributeDefinition)) Marshal.ReleaseComObject(SolidWorksAttributeDefinition);
+            if (SolidWorksAttributeDefinition != null && Marshal.IsComObject(SolidWorksAttributeDefinition)) Marshal.ReleaseComObject(SolidWorksAttributeDefinition);
             SolidWorksAttributeDefinition = null;
         }
     }

@@ -514,8 +514,9 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
         {
             if (SolidWorksCommandGroup != null)
             {
-                // The reference is not cleared here, so IsCreated still reads true after Dispose.
+                // The reference is cleared after release, so IsCreated reads false after Dispose.
                 if (Marshal.IsComObject(SolidWorksCommandGroup)) Marshal.ReleaseComObject(SolidWorksCommandGroup);
+                SolidWorksCommandGroup = null;
             }
             
         }
@@ -896,6 +897,11 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
                 tab = userInterfaceManager.SolidWorksCommandManager.GetCommandTab((int)ShowInDocumentType, Name);
                 if (tab == null)
                 {
+                    // A tab made earlier has been renamed to its DisplayName below.
+                    tab = userInterfaceManager.SolidWorksCommandManager.GetCommandTab((int)ShowInDocumentType, DisplayName);
+                }
+                if (tab == null)
+                {
                     tab = userInterfaceManager.SolidWorksCommandManager.AddCommandTab((int)ShowInDocumentType, Name);
                 }
                 if (tab == null)
@@ -951,9 +957,10 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
             }
             catch (Exception e)
             {               
-                // Errors are traced and not rethrown, and IsCreated stays false. The tab may
-                // be left partly built with no error surfaced to the caller.
+                // Errors are traced and rethrown, and IsCreated stays false, so a tab that could
+                // not be built fails the creation of the user interface.
                 Trace.TraceError(e.Message);  
+                throw;
             }
             finally
             {

@@ -590,9 +590,10 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
 
 			if (SolidWorksCommandManager != null)
 			{
-				// The property keeps its value after release, so IsCreated stays true after
-				// Dispose.
+				// The property is cleared after release, so IsCreated reads false after Dispose
+				// and a second Dispose releases nothing.
 				if (System.Runtime.InteropServices.Marshal.IsComObject(SolidWorksCommandManager)) System.Runtime.InteropServices.Marshal.ReleaseComObject(SolidWorksCommandManager);
+				SolidWorksCommandManager = null;
 			}
 		}
 		#endregion
