@@ -220,7 +220,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
 			try
 			{
 				if(FileSavePostNotifyEventHandler != null)
-					FileSavePostNotifyEventHandler(_modelDocument, (swFileSaveTypes_e)fileSaveType, savedFileName);
+					FileSavePostNotifyEventHandler(_modelDocument, saveType, savedFileName);
 			}
 			catch(Exception e)
 			{

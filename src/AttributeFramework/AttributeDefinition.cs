@@ -136,8 +136,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
         /// </summary>
         internal bool IsInstance(Attribute attribute)
         {
-            IAttribute solidWorksAttribute = (IAttribute)attribute;
-            AttributeDef instanceDefinition = (AttributeDef)solidWorksAttribute.GetDefinition();
+            AttributeDef instanceDefinition = (AttributeDef)attribute.GetDefinition();
             return instanceDefinition == SolidWorksAttributeDefinition;
         }
 

@@ -97,9 +97,9 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework {
 				// back as 2.
 				return new IntegerAttributeParameter(name, 0) { Value = (int)(parameter.GetDoubleValue()) };
 			case swParamType_e.swParamTypeDouble:
-				return new DoubleAttributeParameter(name, 0) { Value = (double)(parameter.GetDoubleValue()) };
+				return new DoubleAttributeParameter(name, 0) { Value = parameter.GetDoubleValue() };
 			case swParamType_e.swParamTypeString:
-				return new StringAttributeParameter(name) { Value = (string)(parameter.GetStringValue()) };
+				return new StringAttributeParameter(name) { Value = parameter.GetStringValue() };
 			case swParamType_e.swParamTypeDVector:
 				var p = new VectorAttributeParameter(name);
 				// Vectors always hold exactly three components in x, y, z order.

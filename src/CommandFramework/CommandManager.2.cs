@@ -279,12 +279,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
     /// </summary>
     private void ClearCommandBlocking()
     {
-      ModelDoc2[] docs = new ModelDoc2[_currentDocumentBlockings.Count];
-      _currentDocumentBlockings.Keys.CopyTo(docs,0);
-
       _currentDocumentBlockings.Clear();
-
-      docs = null;
     }
 
     /// <summary>

@@ -11,8 +11,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
         {
             bool isFutureVersion = false;
 
-            object componentModelDocumentAsObject = component.GetModelDoc2();
-            ModelDoc2 componentModelDocument = (ModelDoc2)componentModelDocumentAsObject;
+            ModelDoc2 componentModelDocument = (ModelDoc2)component.GetModelDoc2();
             if (componentModelDocument != null)
             {
                 isFutureVersion = Documents.IsFutureVersion(componentModelDocument);

@@ -103,10 +103,9 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility
                 FeatureAdded(feature);
 
                 // Test if the search must be stopped or not
-                bool g_stop = StopSearch();
                 // StopSearch is only asked after a match, so a stop condition cannot end the walk
                 // on a feature that was not kept.
-                if (g_stop)
+                if (StopSearch())
                 {
                     return false;
                 }

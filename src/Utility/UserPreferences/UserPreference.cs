@@ -201,7 +201,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility.UserPreferences
 
         protected override void Set(ToggleType preference, ToggleValue value, global::SolidWorks.Interop.sldworks.SldWorks solidWorks)
         {
-            solidWorks.SetUserPreferenceToggle((int)preference.Preference, (bool)value.Value);
+            solidWorks.SetUserPreferenceToggle((int)preference.Preference, value.Value);
         }
 
         /// <summary>
