@@ -465,9 +465,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
       }
       else
       {
-        string message = e.Message;
-
-        ErrorMessageBox(message);
+        ErrorMessageBox(e.Message);
       }
     }
 
@@ -482,33 +480,33 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
         string commandCallbackMethodName = this.CommandCallbackMethodName + numberOfCommands.ToString();
         string commandEnableMethodName = this.CommandEnableMethodName + numberOfCommands.ToString();
 
-        bool needCallback = false;
-        bool needEnabler = false;
+        bool hasCallback = false;
+        bool hasEnabler = false;
 
         // Only the interface is searched, so methods declared on a derived class do not count
         // toward the limit.
-        Type thisType = typeof(ISolidWorksAddinDefault);
-        MethodInfo[] methodInfos = thisType.GetMethods();
+        Type interfaceType = typeof(ISolidWorksAddinDefault);
+        MethodInfo[] methodInfos = interfaceType.GetMethods();
 
         foreach (MethodInfo methodInfo in methodInfos)
         {
-          if (!needCallback)
+          if (!hasCallback)
           {
-            needCallback = methodInfo.Name == commandCallbackMethodName;
+            hasCallback = methodInfo.Name == commandCallbackMethodName;
           }
 
-          if (!needEnabler)
+          if (!hasEnabler)
           {
-            needEnabler = methodInfo.Name == commandEnableMethodName;
+            hasEnabler = methodInfo.Name == commandEnableMethodName;
           }
         }
 
-        if (!needCallback)
+        if (!hasCallback)
         {
           throw new System.ApplicationException(@"Not enough command callback methods declared.");
         }
 
-        if (!needEnabler)
+        if (!hasEnabler)
         {
           throw new System.ApplicationException(@"Not enough command enable methods declared.");
         }

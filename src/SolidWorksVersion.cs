@@ -44,13 +44,13 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks
     /// </summary>
     public static string VersionString(int major, int minor, int subminor)
     {
-      string soliworksYear = "???";
+      string solidWorksYear = "???";
       if (major >= 8)
-        soliworksYear = (2000 + major - 8).ToString();
+        solidWorksYear = (2000 + major - 8).ToString();
 
       string currentSP = minor.ToString() + "." + subminor.ToString();
 
-      return String.Format("SolidWorks {0} SP{1}", soliworksYear, currentSP);
+      return String.Format("SolidWorks {0} SP{1}", solidWorksYear, currentSP);
     }
     public static string VersionString(int major, int minor)
     {

@@ -17,7 +17,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
 		/// at 30000, so its toolbars begin at 31000, its menus at 32000 and its context menus at
 		/// 34000.
 		/// </summary>
-		internal const int LimitComamndIdInGroup = 1000;
+		internal const int LimitCommandIdInGroup = 1000;
 
 		/// <summary>
 		/// This number is added to a user tollbar id, to garantee unicity when tollbars from diferrent commands are merged together
@@ -176,7 +176,7 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
 			CommandManager = commandManager;
 
 			// Set the id generation
-			_versionUnificationNumber = versionNumber * 10 * LimitComamndIdInGroup;
+			_versionUnificationNumber = versionNumber * 10 * LimitCommandIdInGroup;
 
 			// Every list is created here so the Add methods and the id properties never see null.
 			_toolbars = new List<UserInterfaceToolbar>();
@@ -509,9 +509,9 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.CommandFramework
 			string[] menus = (string[])frame.GetSubMenus((int)documentType, "");
 
 			// Get the position of the tools menu
-			List<string> g_menuList = new List<string>(menus);
+			List<string> menuList = new List<string>(menus);
 			// Example: if Tools is at index 5, the new menu goes at position 6, just after Tools.
-			int subMenuIndex = g_menuList.IndexOf(toolsMenu);
+			int subMenuIndex = menuList.IndexOf(toolsMenu);
 
 			if (subMenuIndex >= 0)
 			{
