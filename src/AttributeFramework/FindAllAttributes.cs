@@ -6,8 +6,8 @@ using Melradex.Software.Shared.Cad.Addin.SolidWorks.Utility;
 namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
 {
     /// <summary>
-    /// Lists the attribute features of a model that are instances of one definition. Each
-    /// enumeration runs ListFeatures again, which calls FeatureAdded for every match.
+    /// Lists the attribute features of a model that are instances of one definition. The first
+    /// enumeration walks the tree and calls FeatureAdded for every match; later ones reuse it.
     /// </summary>
     public class FindAllAttributes : FindAllFeatures, IEnumerable<AttributeInstance>
     {
@@ -49,8 +49,8 @@ namespace Melradex.Software.Shared.Cad.Addin.SolidWorks.AttributeFramework
 
         public IEnumerator<AttributeInstance> GetEnumerator()
         {
-            // The list is never cleared here, so a second enumeration of the same object may
-            // return earlier results a second time.
+            // ListFeatures walks the tree only once, so a second enumeration of the same object
+            // returns the same instances.
             ListFeatures();
 
             return _attributes.GetEnumerator();
